@@ -1,0 +1,6 @@
+namespace OfficialBelviLio.Modules
+{
+    class MusicSpam
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace OfficialBelviLio.Modules.Streams
+{
+    class Stream
+    {
+        public Stream()
+        {
+        }   
+    }
+}
