@@ -235,7 +235,7 @@ namespace BelviLio
                         {
                             int type = random.Next(0, typesDupe.Count);
                             string type_1 = typesDupe[type];
-
+                            typesDupe.RemoveAt(type);
                             Console.WriteLine(type_1);
 
                             await e.Channel.SendMessage(type_1);

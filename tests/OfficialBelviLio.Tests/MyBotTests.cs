@@ -95,6 +95,7 @@ namespace OfficialBelviLio.Tests
             Assert.Equal(roles.OrderBy(x => x), picks.Select(pick => pick[1]).OrderBy(x => x));
             Assert.Equal(new[] { "Joust has been selected", "Generating..." }, answers.Skip(7).Take(2));
             Assert.All(answers.Skip(9), type => Assert.Contains(type, types));
+            Assert.Equal(3, answers.Skip(9).Distinct().Count());
         }
 
         [Fact]
