@@ -22,13 +22,11 @@ namespace Discord
 
     public class LogMessageEventArgs : EventArgs
     {
-        public LogMessageEventArgs(LogSeverity severity, string message)
+        public LogMessageEventArgs(string message)
         {
-            Severity = severity;
             Message = message;
         }
 
-        public LogSeverity Severity { get; }
         public string Message { get; }
     }
 
@@ -68,7 +66,7 @@ namespace Discord
         {
             if (severity <= config.LogLevel && config.LogHandler != null)
             {
-                config.LogHandler(this, new LogMessageEventArgs(severity, message));
+                config.LogHandler(this, new LogMessageEventArgs(message));
             }
         }
 
