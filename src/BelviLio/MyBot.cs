@@ -10,6 +10,8 @@ namespace BelviLio
     {
         DiscordClient discord;
         CommandService commands;
+        bool commandsCreated;
+        bool civCommandsCreated;
         public string[] _8BallResponses { get; set; }
 
 
@@ -63,6 +65,8 @@ namespace BelviLio
 
         private void CommandList()
         {
+            if (commandsCreated) { return; }
+            commandsCreated = true;
             //Command to say Hello
             commands.CreateCommand("hello")
                 .Do(async (e) =>
@@ -137,9 +141,11 @@ namespace BelviLio
                 .Do(async (e) =>
                 {
                     String max = e.GetArg("many");
+                    if (!e.User.ServerPermissions.ManageMessages) { return; }
                     if (Convert.ToInt32(max) > 101)
                     {
                         CommandList();
+                        return;
                     }
 
                     Message[] messageToDelete;
@@ -451,6 +457,8 @@ namespace BelviLio
         //Command - !civ
         private void Civ()
         {
+            if (civCommandsCreated) { return; }
+            civCommandsCreated = true;
 
         List<string> civs = new List<string>();
         civs.Add("Arabia");

@@ -1,5 +1,5 @@
-// Stand-in for Discord.Net 0.9's Channel, Message and User: the channel keeps its messages in memory
-// and prints each message the bot posts or deletes on standard output.
+// Stand-in for Discord.Net 0.9's Channel, Message, User and ServerPermissions: the channel keeps its messages
+// in memory and prints each message the bot posts or deletes on standard output.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,14 +7,27 @@ using System.Threading.Tasks;
 
 namespace Discord
 {
+    public class ServerPermissions
+    {
+        public ServerPermissions(bool manageMessages)
+        {
+            ManageMessages = manageMessages;
+        }
+
+        public bool ManageMessages { get; }
+    }
+
+    // The server's owner may do everything, any other user is a member with no rights.
     public class User
     {
-        public User(string name)
+        public User(string name, bool owner = false)
         {
             Name = name;
+            ServerPermissions = new ServerPermissions(owner);
         }
 
         public string Name { get; }
+        public ServerPermissions ServerPermissions { get; }
     }
 
     public class Message

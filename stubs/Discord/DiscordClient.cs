@@ -76,8 +76,8 @@ namespace Discord
             return Task.CompletedTask;
         }
 
-        // Runs the action, then posts each line of standard input as a message ("Name: text" by Name, else by User)
-        // and waits for it to be handled; returns when the input ends.
+        // Runs the action, then posts each line of standard input as a message ("Name: text" by Name, a member,
+        // else by User, the server's owner) and waits for it to be handled; returns when the input ends.
         public void ExecuteAndWait(Func<Task> action)
         {
             action().GetAwaiter().GetResult();
@@ -87,7 +87,7 @@ namespace Discord
                 Match poster = Regex.Match(line, @"^(\S+): (.*)$");
                 Message message = poster.Success
                     ? Channel.Post(new User(poster.Groups[1].Value), poster.Groups[2].Value)
-                    : Channel.Post(new User("User"), line);
+                    : Channel.Post(new User("User", true), line);
                 if (MessageReceived != null)
                 {
                     MessageReceived(message).GetAwaiter().GetResult();

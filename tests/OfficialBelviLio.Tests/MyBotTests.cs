@@ -67,9 +67,9 @@ namespace OfficialBelviLio.Tests
         }
 
         [Fact]
-        public void PruneDeletesTheNewestMessagesAndSurvivesABadCount()
+        public void PruneDeletesTheNewestMessagesForTheOwnerOnlyAndUpTo101()
         {
-            List<string> output = Run("!hello", "!hello", "!prune 3", "!prune x", "!hello");
+            List<string> output = Run("!hello", "!hello", "!prune 3", "!prune x", "Alex: !prune 2", "!prune 102", "!hello");
 
             Assert.Equal(new[] { "[deleted] User: !prune 3", "[deleted] Bot: Hi!", "[deleted] User: !hello" },
                 output.Where(line => line.StartsWith("[deleted]")));
@@ -135,7 +135,8 @@ namespace OfficialBelviLio.Tests
         [Fact]
         public void CivJoinsPlayersAndGivesEachTwoCivs()
         {
-            List<string> answers = BotLines(Run("!join", "!civ", "!join", "Alex: !join", "!join", "!add Bob", "!gen", "!gen", "!end"));
+            List<string> output = Run("!join", "!civ", "!join", "Alex: !join", "!join", "!add Bob", "!gen", "!gen", "!end", "!civ", "!join");
+            List<string> answers = BotLines(output);
 
             Assert.Equal(new[] { "Welcome to Taylor's Civ Generator", "New Game", "Type !join to enter game",
                 "User has joined the game", "Alex has joined the game", "You have already been added to the game",
@@ -144,7 +145,9 @@ namespace OfficialBelviLio.Tests
             Assert.Equal(new[] { "Alex", "Bob", "User" }, picks.Select(pick => pick[0]).OrderBy(x => x));
             string[] civs = picks.SelectMany(pick => pick[1].Split(new[] { ", " }, StringSplitOptions.None)).ToArray();
             Assert.Equal(6, civs.Distinct().Count());
-            Assert.Equal(new[] { "Generating...", "Stopping civ generator" }, answers.Skip(11));
+            Assert.Equal(new[] { "Generating...", "Stopping civ generator", "Welcome to Taylor's Civ Generator", "New Game",
+                "Type !join to enter game", "User has joined the game" }, answers.Skip(11));
+            Assert.DoesNotContain(output, line => line.Contains(" failed: "));
         }
     }
 }

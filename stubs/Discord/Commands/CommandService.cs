@@ -100,10 +100,10 @@ namespace Discord.Commands
             return new CommandBuilder(this, name);
         }
 
-        // A name registered already keeps its first command.
+        // A name registered already is an error.
         public void Add(CommandBuilder command)
         {
-            commands.TryAdd(command.Name, command);
+            commands.Add(command.Name, command);
         }
 
         async Task Handle(Message message)
