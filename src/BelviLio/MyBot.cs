@@ -212,7 +212,6 @@ namespace BelviLio
                     List<string> types = new List<string> { "Assassin", "Warrior", "Guardian", "Mage", "Hunter" };
                     List<string> players = new List<string> { "Alex", "Taylor", "Jordan", "Casey", "Riley" }; // List of players in the game
                     Random random = new Random();
-                    Random random2 = new Random();
                     List<string> playersDupe = players.GetRange(0, players.Count);
                     List<string> rolesDupe = roles.GetRange(0, roles.Count);
                     List<string> typesDupe = types.GetRange(0, types.Count);
@@ -283,7 +282,6 @@ namespace BelviLio
 
                      await e.Channel.SendMessage("A new game of blackjack has started");
                      Random random = new Random();
-                     Random random2 = new Random();
                      await e.Channel.SendMessage("Your hand!");
                      for (int i = 0; i < 2; i++)
                      {
@@ -368,7 +366,6 @@ namespace BelviLio
                     suits.Add("♠");
                     suits.Add("◆");
                     Random random = new Random();
-                    Random random2 = new Random();
                     for (int i = 0; i < 1; i++)
                     {
                         if (cardCount >= 5)
@@ -506,7 +503,6 @@ namespace BelviLio
             });
 
             Random random = new Random();
-            Random random2 = new Random();
 
             commands.CreateCommand("add")
                 .Parameter("user")
