@@ -219,7 +219,7 @@ namespace BelviLio
                     //For loop runs each time there are players in the list above.
                     if (rolesNeeded == true)
                     {
-                        for (int y = 0; y < 5; y++)
+                        for (int y = 0; y < decision; y++)
                         {
                             int player = random.Next(0, playersDupe.Count); // Called when the code is ran
                             string player1 = playersDupe[player];
