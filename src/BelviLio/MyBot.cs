@@ -123,8 +123,8 @@ namespace BelviLio
             {
                 if (string.IsNullOrWhiteSpace(e.GetArg("question"))) { return; }
                 // Get a random response.
-                Random responseID = new Random();
-                int rt = responseID.Next(0, _8BallResponses.Length);
+                Random random = new Random();
+                int rt = random.Next(0, _8BallResponses.Length);
                 string response = _8BallResponses[rt];
 
                 await e.Channel.SendMessage(response);
@@ -288,9 +288,9 @@ namespace BelviLio
                          List<String> cardValuesDupe = cardValues.GetRange(0, cardValues.Count);
                          List<String> suitsDupe = suits.GetRange(0, suits.Count);
 
-                         int field = random.Next(0, cardValuesDupe.Count);
-                         string valuePick = cardValuesDupe[field];
-                         cardValuesDupe.RemoveAt(field);
+                         int valueIndex = random.Next(0, cardValuesDupe.Count);
+                         string valuePick = cardValuesDupe[valueIndex];
+                         cardValuesDupe.RemoveAt(valueIndex);
                          int suit = random.Next(suitsDupe.Count);
                          string suitspick = suitsDupe[suit];
                          suitsDupe.RemoveAt(suit);
@@ -377,9 +377,9 @@ namespace BelviLio
                         {
                             List<String> cardValuesDupe = cardValues.GetRange(0, cardValues.Count);
                             List<String> suitsDupe = suits.GetRange(0, suits.Count);
-                            int field = random.Next(0, cardValuesDupe.Count);
-                            string valuePick = cardValuesDupe[field];
-                            cardValuesDupe.RemoveAt(field);
+                            int valueIndex = random.Next(0, cardValuesDupe.Count);
+                            string valuePick = cardValuesDupe[valueIndex];
+                            cardValuesDupe.RemoveAt(valueIndex);
                             int suit = random.Next(suitsDupe.Count);
                             string suitspick = suitsDupe[suit];
                             suitsDupe.RemoveAt(suit);
