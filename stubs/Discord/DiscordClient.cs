@@ -11,7 +11,6 @@ namespace Discord
     public enum LogSeverity
     {
         Error,
-        Warning,
         Info
     }
 
